@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class TimerTextUI : MonoBehaviour {
+
+    UILabel timeText;
+
+    void Awake()
+    {
+        // Skips setup when already disabled. Without tracking info it disables itself so Update
+        // never runs.
+        if (!enabled)
+        {
+            return;
+        }
+
+
+        if (CachedComponents.Instance == null)
+        {
+            enabled = false;
+            return;
+        }
+        if (CachedComponents.Instance.playerTrackingInfo == null)
+        {
+            enabled = false;
+            return;
+        }
+
+        timeText = GetComponent<UILabel>();
+        // The time is set here so the label is correct before the first Update.
+        timeText.text = Custom.Time2String(CachedComponents.Instance.playerTrackingInfo.timer);
+    }
+
+
+	void Update () {
+        timeText.text = Custom.Time2String(CachedComponents.Instance.playerTrackingInfo.timer);
+	}
+}
