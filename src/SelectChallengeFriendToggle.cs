@@ -2,6 +2,8 @@ using UnityEngine;
 
 public class SelectChallengeFriendToggle : MonoBehaviour {
 
+	public string friendId;
+
 	// Use this for initialization
 	void Start () {
 	

@@ -1,0 +1,4 @@
+// A race against a friend's challenge score.
+public class ChallengedMode : Mode
+{
+}

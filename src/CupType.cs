@@ -1,0 +1,6 @@
+public enum CupType
+{
+    Gold,
+    Silver,
+    Bronz
+}

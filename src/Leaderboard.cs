@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class Leaderboard
+{
+    public string androidId;
+    public ScoreType scoreType;
+}

@@ -1,0 +1,10 @@
+public enum LevelState
+{
+    Initialize,
+    Ready,
+    Started,
+    Timeout,
+    RoundFinished,
+    BonusRoundFinished,
+    GameOver
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class Mission
+{
+    public MissionType missionType;
+    public float visualTargetScore;
+}

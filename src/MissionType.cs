@@ -1,0 +1,7 @@
+public enum MissionType
+{
+    None,
+    Distance,
+    TimeTrial,
+    Survival
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class PriceGroup
+{
+    public PriceType type;
+    public int amount;
+}

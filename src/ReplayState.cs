@@ -1,0 +1,5 @@
+public enum ReplayState
+{
+    Playback,
+    PlaybackFinished
+}

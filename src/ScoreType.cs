@@ -1,0 +1,6 @@
+public enum ScoreType
+{
+    Distance,
+    TimeTrial,
+    Overtake
+}

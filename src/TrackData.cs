@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class TrackData
+{
+    public float musicVolume = 1f;
+    public AudioClip soundtrack;
+}

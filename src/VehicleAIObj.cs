@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class VehicleAIObj : ScriptableObject
+{
+    public bool isOvertake;
+    public VehicleAISelf self = new VehicleAISelf();
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class VehicleSettings
+{
+    public Vehicle vehicle = new Vehicle();
+}

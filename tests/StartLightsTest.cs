@@ -1,0 +1,28 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class StartLightsTest : SceneTest
+{
+    [Fact]
+    public void TheStartLightsTakeTheRaceToStarted()
+    {
+        Level l = BuildLevel();
+        GameObject counter = Go("Counter");
+        GameObject[] lights = Enumerable.Range(0, 4).Select(i => Go("Light" + i, counter.transform)).ToArray();
+        Add<CounterUI>(counter, "lights", lights);
+        counter.SetActive(true);
+
+        PlayerLoop.Run(1.9f);
+        Assert.All(lights, light => Assert.False(light.activeSelf));
+        PlayerLoop.Run(0.2f);
+        Assert.True(lights[0].activeSelf);
+        PlayerLoop.Run(1.2f);
+        Assert.True(lights[2].activeSelf);
+        Assert.Equal(LevelState.Initialize, l.level.levelState);
+        PlayerLoop.Run(0.6f);
+        Assert.Equal(LevelState.Started, l.level.levelState);
+        PlayerLoop.Run(0.6f);
+        Assert.False(counter.activeSelf);
+    }
+}
