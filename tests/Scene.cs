@@ -24,6 +24,7 @@ public abstract class SceneTest
         foreach (FieldInfo f in typeof(Delegates).GetFields()) f.SetValue(null, null);
         AdManager.Reset();
         ChallengeServer.Reset();
+        FMODUnity.RuntimeManager.Reset();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N"));
     }
 
