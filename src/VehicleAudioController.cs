@@ -237,7 +237,8 @@ public class VehicleAudioController : MonoBehaviour
         var changeGear = prevGear < gearNum;
         if (changeGear && canPlayGearUp && gearNum > 0)
         {
-            StartCoroutine(GearUp());
+            StopCoroutine("GearUp");
+            StartCoroutine("GearUp");
             gearUpTime = Time.time;
         }
 
@@ -375,7 +376,6 @@ public class VehicleAudioController : MonoBehaviour
             case LevelState.BonusRoundFinished:
                 // Runs the reset before the stop, so parameters are zeroed and readyToPlaySound is
                 // false when the event fades out.
-                StopCoroutine(GearUp());
                 ResetFMOD();
                 StopFMOD();
                 break;
@@ -405,6 +405,7 @@ public class VehicleAudioController : MonoBehaviour
 
     void ResetFMOD()
     {
+        StopCoroutine("GearUp");
         isDrifting = false;
         readyToPlaySound = false;
         tireRolling.setValue(0);
