@@ -70,14 +70,10 @@ public class VehiclePlayerAI : MonoBehaviour
         vehicleController = GetComponent<VehicleController>();
         waypointProgressTracker = GetComponent<WaypointProgressTracker>();
         m_Rigidbody = GetComponent<Rigidbody>();
-    }
-
-    private void OnEnable()
-    {
         Delegates.OnLevelStateChanged += OnLevelStateChanged;
     }
 
-    private void OnDisable()
+    private void OnDestroy()
     {
         Delegates.OnLevelStateChanged -= OnLevelStateChanged;
     }
