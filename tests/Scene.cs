@@ -15,6 +15,7 @@ public abstract class SceneTest
 {
     protected SceneTest()
     {
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         PlayerLoop.Reset();
         foreach (Type t in typeof(GameManager).Assembly.GetTypes())
         {
