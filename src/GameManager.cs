@@ -16,7 +16,8 @@ public class GameManager : MonoBehaviour
     public float perfectLimit;
 
     public bool hasTargetScore;
-    public Type currentGameMode;
+    // A plain level's mode until the game chooses another.
+    public Type currentGameMode = typeof(Mode);
     public ChallengedGame currentChallengedGame;
 
     // Keyed by the track's scene name.
