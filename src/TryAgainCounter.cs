@@ -80,7 +80,7 @@ public class TryAgainCounter : MonoBehaviour
 
             // Ceil rounds partial seconds up in two-digit form: 9.2 s shows "10" and 0.5 s shows
             // "01".
-            label.text = string.Format("{0:00}", (int)Mathf.Ceil(m_time));
+            label.text = string.Format("{0:00}", Mathf.Ceil(m_time));
         }
     }
 

@@ -171,7 +171,7 @@ namespace UnityEngine
         public static float InverseLerp(float a, float b, float value) { return a != b ? Clamp01((value - a) / (b - a)) : 0f; }
         public static float MoveTowards(float current, float target, float maxDelta) { return Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta; }
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
-        public static float Ceil(float f) { return (float)Math.Ceiling(f); }
+        public static float Ceil(float f) { return (float)Math.Ceiling(f) + 0f; } // no negative zero: Unity's runtime prints -0 as 0
         public static float Floor(float f) { return (float)Math.Floor(f); }
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
