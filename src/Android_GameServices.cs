@@ -510,8 +510,8 @@ public class Android_GameServices : GSObject
 							AddToLeaderboardFriends(_leaderboardUsers[_key]);
 						}
 						AddToAllScores(_leaderboardUsers[_key]);
-						_key++;
 					}
+					_key++;
 				}
 				GetLeaderboardCurrentUsers();
                 
