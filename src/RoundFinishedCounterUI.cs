@@ -58,6 +58,6 @@ public class RoundFinishedCounterUI : MonoBehaviour {
             audioTime = 0;
         }
         // Ceil shows whole seconds remaining; for example, 8.2 s shows "09".
-        label.text = string.Format("{0:00}", (int)Mathf.Ceil(m_time));
+        label.text = string.Format("{0:00}", Mathf.Ceil(m_time));
     }
 }
