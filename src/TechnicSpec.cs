@@ -8,14 +8,9 @@ public class TechnicSpec
     public float handling;
     public float brake;
 
-    public void Clone(VehicleLevelSpec level)
-    {
-        maxSpeed = level.maxSpeed;
-        acceleration = level.acceleration;
-        handling = level.handling;
-        brake = level.brake;
-    }
-
+    /// <summary>
+    /// Copies the technical values of another spec, or of a level (VehicleLevelSpec).
+    /// </summary>
     public void Clone(TechnicSpec other)
     {
         maxSpeed = other.maxSpeed;

@@ -60,9 +60,7 @@ public class VehicleController : MonoBehaviour
         Vector3 velocity = body.velocity;
         currentSpeedKMH = velocity.magnitude * 3.6f;
 
-        Vector3 forward = transform.forward;
-        float along = velocity.x * forward.x + velocity.y * forward.y + velocity.z * forward.z;
-        isReversing = along < 0f;
+        isReversing = Vector3.Dot(velocity, transform.forward) < 0f;
 
         gearNum = 0;
         float speedFraction = currentSpeedKMH / maxSpeed;

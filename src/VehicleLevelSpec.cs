@@ -1,10 +1,9 @@
 using System;
 
+/// <summary>
+/// The technical values of one vehicle level.
+/// </summary>
 [Serializable]
-public class VehicleLevelSpec
+public class VehicleLevelSpec : TechnicSpec
 {
-    public float maxSpeed;
-    public float acceleration;
-    public float handling;
-    public float brake;
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
         internal static double t, unscaled;
 
         public static float time { get { return (float)t; } }
-        public static float unscaledTime { get { return (float)unscaled; } }
         public static float realtimeSinceStartup { get { return (float)unscaled; } }
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
@@ -43,7 +42,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
         public static void LogException(Exception exception) { Console.Error.WriteLine(exception); }
     }
@@ -105,18 +103,15 @@ namespace UnityEngine
     public static class GL
     {
         public static Color lastClearColor { get; private set; }
-        public static int clears { get; private set; }
 
         public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor)
         {
             if (clearColor) lastClearColor = backgroundColor;
-            clears++;
         }
 
         internal static void Reset()
         {
             lastClearColor = default(Color);
-            clears = 0;
         }
     }
 
@@ -141,19 +136,11 @@ namespace UnityEngine
 
     public class WheelCollider : Component { }
 
-    public class Texture : Object
-    {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
-    }
+    public class Texture : Object { }
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
+        public Texture2D(int width, int height) { } // nothing is drawn: no pixels are kept
     }
 
     public static class Social

@@ -167,8 +167,6 @@ namespace UnityEngine
         }
 
         internal void SetEnabledSilently(bool value) { m_enabled = value; }
-
-        public bool isActiveAndEnabled { get { return m_enabled && gameObject.activeInHierarchy; } }
     }
 
     public class Transform : Component
