@@ -19,10 +19,7 @@ public static class Strings
         { "mission_time_trial", "Finish in {0}" },
         { "mission_survival", "Survive for {0}" },
         { "distance", "DISTANCE" },
-        { "overtakes", "OVERTAKES" },
-        { "drift", "DRIFT" },
-        { "position", "POSITION" },
-        { "time", "TIME" }
+        { "overtakes", "OVERTAKES" }
     };
 
     // {key, value}: distance with its unit, a time trial as a time, survival in seconds.

@@ -10,7 +10,7 @@ namespace GooglePlayGames.BasicApi
 {
     public enum LeaderboardStart { TopScores, PlayerCentered }
     public enum LeaderboardCollection { Public, Social }
-    public enum LeaderboardTimeSpan { Daily, Weekly, AllTime }
+    public enum LeaderboardTimeSpan { Weekly, AllTime }
     public enum ResponseStatus { Success, NotAuthorized }
 
     public struct PlayGamesClientConfiguration

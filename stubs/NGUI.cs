@@ -170,11 +170,12 @@ public class UIToggle : MonoBehaviour
             EventDelegate.Execute(onChange);
         }
     }
+
+    void OnClick() { value = !value; }
 }
 
 public class UIGrid : MonoBehaviour
 {
-    public float cellWidth = 200f;
     public float cellHeight = 200f;
 
     private bool reposition;

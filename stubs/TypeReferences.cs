@@ -15,8 +15,6 @@ namespace TypeReferences
     [AttributeUsage(AttributeTargets.Field)]
     public class ClassExtendsAttribute : Attribute
     {
-        public Type BaseType { get; private set; }
-
-        public ClassExtendsAttribute(Type baseType) { BaseType = baseType; }
+        public ClassExtendsAttribute(Type baseType) { }
     }
 }

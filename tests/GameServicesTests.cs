@@ -156,13 +156,13 @@ public class GameServicesTests : SceneTest
     }
 
     [Fact]
-    public void ACompletedAchievementPopsUpFor3Seconds()
+    public void AchievementsPopUpFor3SecondsAnd4SecondsApartOnceEach()
     {
         Level lv = BuildLevel();
         TopMsgUI ui = PopUp();
-        Listener(ui);
+        GameObject listener = Listener(ui);
         Tick();
-        Delegates.OnAchievementCompleted(Ach("A"));
+        foreach (string id in new[] { "A", "B", "A" }) Delegates.OnAchievementCompleted(Ach(id));
         Tick();
         Assert.True(msg.activeSelf);
         Assert.Equal("A!", title.text);
@@ -171,17 +171,7 @@ public class GameServicesTests : SceneTest
         Assert.True(msg.activeSelf);
         PlayerLoop.Run(0.2f);
         Assert.False(msg.activeSelf);
-    }
-
-    [Fact]
-    public void WaitingAchievementsShow4SecondsApartOnceEach()
-    {
-        BuildLevel();
-        TopMsgUI ui = PopUp();
-        GameObject listener = Listener(ui);
-        Tick();
-        foreach (string id in new[] { "A", "B", "A" }) Delegates.OnAchievementCompleted(Ach(id));
-        PlayerLoop.Run(3.9f);
+        PlayerLoop.Run(0.8f);
         Assert.False(msg.activeSelf);
         PlayerLoop.Run(0.2f);
         Assert.True(msg.activeSelf);
@@ -216,7 +206,7 @@ public class GameServicesTests : SceneTest
         GameObject a = Go("All", list.transform);
         all = Add<UIToggle>(a);
         Add<SelectAllFriendsToggle>(a);
-        friends = new[] { "f1", "f2" }.Select(id =>
+        friends = new[] { "f1", "f2", "f3" }.Select(id =>
         {
             GameObject f = Go(id, list.transform);
             Add<SelectChallengeFriendToggle>(f, "friendId", id);
@@ -232,37 +222,30 @@ public class GameServicesTests : SceneTest
     }
 
     [Fact]
-    public void SendChallengeGoesToTheSelectedFriendAndWaits()
+    public void SendChallengeGoesToTheSelectedFriendsAndAClickOnAllSelectsOrClearsEveryFriend()
     {
         GameObject send = ChallengeScreen();
         Assert.True(all.value);
         Assert.False(friends[0].value);
+        friends[0].value = true;
+        all.gameObject.SendMessage("OnClick");
+        Assert.False(all.value);
+        Assert.All(friends, f => Assert.False(f.value));
         friends[1].value = true;
         send.SendMessage("OnClick");
         Assert.False(button.isEnabled);
         Assert.Equal("Please wait...", text.text);
         ChallengeServer.Challenge c = ChallengeServer.Sent.Single();
         Assert.Equal(("f2", "local_player", 1234L), (c.to, c.from, c.score));
-        PlayerLoop.Run(1.6f);
-        Assert.True(button.isEnabled);
-        Assert.Equal("Send", text.text);
-    }
-
-    [Fact]
-    public void SelectAllTogglesEveryFriendAndAClickRestartsTheWait()
-    {
-        GameObject send = ChallengeScreen();
-        friends[0].value = true;
-        all.value = false;
-        Assert.All(friends, f => Assert.False(f.value));
-        all.value = true;
-        send.SendMessage("OnClick");
-        Assert.Equal(new[] { "f1", "f2" }, ChallengeServer.Sent.Select(c => c.to));
+        all.gameObject.SendMessage("OnClick");
+        Assert.All(friends, f => Assert.True(f.value));
         PlayerLoop.Run(1f);
         send.SendMessage("OnClick");
+        Assert.Equal(new[] { "f2", "f1", "f2", "f3" }, ChallengeServer.Sent.Select(x => x.to));
         PlayerLoop.Run(1f);
         Assert.False(button.isEnabled);
         PlayerLoop.Run(0.6f);
         Assert.True(button.isEnabled);
+        Assert.Equal("Send", text.text);
     }
 }

@@ -88,23 +88,10 @@ public class HudPanelsTests : SceneTest
     }
 
     [Fact]
-    public void ACompletedDriftEarnsItsPrize()
+    public void ACompletedDriftEarnsThePrizeOfItsLimitAndACrashHidesThePanel()
     {
         UILabel hits = Drift();
         l.player.driftPoint = 1234.4f;
-        l.level.driftWillCompleted = true;
-        Prize(2500);
-        Assert.Equal(("1,234", "EXCELLENT!"), (hits.text, title.text));
-        Assert.True(Source(l.audio, "prize").isPlaying);
-        Assert.Equal(1, Source(l.audio, "driftEarned").oneShots);
-        PlayerLoop.Run(0.5f);
-        Assert.Equal(0.57f, fill.fillAmount, 2);
-    }
-
-    [Fact]
-    public void DriftPrizeLimitsFailAndHide()
-    {
-        Drift();
         Prize(999);
         Assert.Equal("DRIFT", title.text);
         Assert.False(Source(l.audio, "prize").isPlaying);
@@ -112,6 +99,14 @@ public class HudPanelsTests : SceneTest
         Assert.Equal("PERFECT!", title.text);
         Prize(3000);
         Assert.Equal("OUTSTANDING!", title.text);
+        l.level.driftWillCompleted = true;
+        Prize(2500);
+        Assert.Equal(("1,234", "EXCELLENT!"), (hits.text, title.text));
+        Assert.True(Source(l.audio, "prize").isPlaying);
+        Assert.Equal(4, Source(l.audio, "driftEarned").oneShots);
+        PlayerLoop.Run(0.5f);
+        Assert.Equal(0.57f, fill.fillAmount, 2);
+        l.level.driftWillCompleted = false;
         l.level.driftFailed = true;
         PlayerLoop.Frame(0.02f);
         Assert.Equal(("CRASH!", "CRASH!", 1f), (cur.text, cur2.text, fill.fillAmount));

@@ -61,25 +61,13 @@ public class HudTests : SceneTest
     }
 
     [Fact]
-    public void TheIntroFadesOutAndSwitchesOff()
+    public void TheIntroHoldsThenFadesAndARefreshRestartsTheFade()
     {
         UIPanel panel = Intro();
         panel.GetComponent<Intro>().OnLevelSetted();
         PlayerLoop.Run(1.4f);
         Assert.Equal(1f, panel.alpha);
-        PlayerLoop.Run(0.9f);
-        Assert.Equal(0f, panel.alpha);
-        Assert.True(panel.gameObject.activeSelf);
-        PlayerLoop.Run(0.2f);
-        Assert.False(panel.gameObject.activeSelf);
-    }
-
-    [Fact]
-    public void ARefreshRestartsTheIntroFade()
-    {
-        UIPanel panel = Intro();
-        panel.GetComponent<Intro>().OnLevelSetted();
-        PlayerLoop.Run(2f);
+        PlayerLoop.Run(0.6f);
         panel.GetComponent<Intro>().Refresh();
         Assert.Equal(1f, panel.alpha);
         PlayerLoop.Run(0.45f);
@@ -87,6 +75,7 @@ public class HudTests : SceneTest
         Assert.Equal(1f, panel.alpha);
         PlayerLoop.Run(0.5f);
         Assert.Equal(0f, panel.alpha);
+        Assert.True(panel.gameObject.activeSelf);
         PlayerLoop.Run(0.2f);
         Assert.False(panel.gameObject.activeSelf);
         panel.gameObject.SetActive(true);

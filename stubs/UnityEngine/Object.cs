@@ -29,15 +29,9 @@ namespace UnityEngine
 
         public override int GetHashCode() { return base.GetHashCode(); }
 
-        public override string ToString() { return name; }
-
         public static void Destroy(Object obj, float t = 0f) { PlayerLoop.Destroy(obj, t); }
 
-        public static void DontDestroyOnLoad(Object target) { } // scenes are never unloaded here
-
         public static T Instantiate<T>(T original) where T : Object { return Serializer.Instantiate(original, null); }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return Serializer.Instantiate(original, parent); }
     }
 
     public sealed class GameObject : Object
@@ -48,8 +42,6 @@ namespace UnityEngine
 
         public int layer;
         public Transform transform { get; }
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
