@@ -87,21 +87,13 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     public int GetLevelScore()
     {
-        if (playerInfo == null || missions == null || playerInfo.playerMissions == null)
+        // The player's missions stand at the same indices as the level's.
+        Mission main = playerInfo != null ? playerInfo.mainMission : null;
+        int i = main != null ? System.Array.IndexOf(missions, main) : -1;
+        if (i < 0 || playerInfo.playerMissions == null || i >= playerInfo.playerMissions.Length || !playerInfo.playerMissions[i].playerScore.HasValue)
         {
             return 0;
         }
-        for (int i = 0; i < missions.Length; i++)
-        {
-            if (missions[i].missionType == mainMissionType)
-            {
-                if (i >= playerInfo.playerMissions.Length || !playerInfo.playerMissions[i].playerScore.HasValue)
-                {
-                    return 0;
-                }
-                return Mathf.RoundToInt(playerInfo.playerMissions[i].playerScore.Value);
-            }
-        }
-        return 0;
+        return Mathf.RoundToInt(playerInfo.playerMissions[i].playerScore.Value);
     }
 }
