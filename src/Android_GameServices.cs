@@ -131,7 +131,8 @@ public class Android_GameServices : GSObject
 			return;
 		}
 
-		if (!ES2.Exists("Profile_GS"))
+		// A profile saved for another account is replaced.
+		if (!ES2.Exists("Profile_GS") || Json.decode<ServiceUserProfile>(ES2.Load<string>("Profile_GS")).playerId != ((PlayGamesLocalUser)Social.localUser).id)
 		{
 			profile = new ServiceUserProfile();
 			profile.playerId = ((PlayGamesLocalUser)Social.localUser).id;
@@ -287,6 +288,12 @@ public class Android_GameServices : GSObject
 	{
 		loadedScores++;
 
+		// Every answer counts toward the sync, a failed one too.
+		if(loadedScores >= GameManager.Instance.leaderboards.Count)
+		{
+			isScoresCallFinished = true;
+		}
+
 		if(data == null)
 		{
 			Custom.DebugLog("GetPlayerScore() cevap, data bos", Custom.DebugType.GameServices);
@@ -319,11 +326,6 @@ public class Android_GameServices : GSObject
 
 			Prime31.Utils.logObject(playerLeaderScores);
 		}
-
-		if(loadedScores >= GameManager.Instance.leaderboards.Count)
-		{
-			isScoresCallFinished = true;
-		}
 	}
 
 	private void GetPlayerAllScores()
@@ -341,6 +343,10 @@ public class Android_GameServices : GSObject
 			{	
 				GetPlayerScore(l.androidId);
 			}
+		}
+		else
+		{
+			isScoresCallFinished = true;
 		}
 	}
 

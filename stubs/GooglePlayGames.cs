@@ -11,7 +11,7 @@ namespace GooglePlayGames.BasicApi
     public enum LeaderboardStart { TopScores, PlayerCentered }
     public enum LeaderboardCollection { Public, Social }
     public enum LeaderboardTimeSpan { Weekly, AllTime }
-    public enum ResponseStatus { Success, NotAuthorized }
+    public enum ResponseStatus { Success, NotAuthorized, InternalError }
 
     public struct PlayGamesClientConfiguration
     {
@@ -106,10 +106,10 @@ namespace GooglePlayGames
         public static PlayGamesPlatform Instance { get; private set; }
         public static bool DebugLogEnabled { get; set; }
 
-        // The one local player the service signs in; the host may change these, or make sign-in fail.
+        // The one local player the service signs in; the host may change these, or make sign-in or score loads fail.
         public string playerId = "local_player", playerName = "Player", playerEmail = "player@example.com";
         public Texture2D playerImage;
-        public bool signInFails;
+        public bool signInFails, scoresFail;
 
         // The last leaderboard the service was asked to show.
         public string shownLeaderboard { get; private set; }
@@ -196,6 +196,11 @@ namespace GooglePlayGames
             if (!user.authenticated)
             {
                 callback(new LeaderboardScoreData(leaderboardId, ResponseStatus.NotAuthorized, null, new IScore[0]));
+                return;
+            }
+            if (scoresFail)
+            {
+                callback(new LeaderboardScoreData(leaderboardId, ResponseStatus.InternalError, null, new IScore[0]));
                 return;
             }
             Dictionary<string, long> board;

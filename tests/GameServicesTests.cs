@@ -66,6 +66,14 @@ public class GameServicesTests : SceneTest
         gs.Login();
         Assert.Equal("Me", Field<ServiceUserProfile>(gs, "profile").username);
         Assert.Equal(new[] { "A", "B" }, l.game.completedAchievements);
+
+        // Another account gets its own profile; boards that fail to answer still end the sync.
+        gs.Logout();
+        p.playerId = "you";
+        p.scoresFail = true;
+        gs.Login();
+        Assert.True(gs.isLoginFinished);
+        Assert.Equal("Renamed", Saved().username);
     }
 
     [Fact]
