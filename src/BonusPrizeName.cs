@@ -43,10 +43,10 @@ public class BonusPrizeName : MonoBehaviour {
             }
         }
 
-        // Scores above every limit fall back to the first prize's title.
+        // Scores above every limit get the last (top) prize's title.
         if (!found)
         {
-            label.text = prizes[0].title;
+            label.text = prizes[prizes.Length - 1].title;
         }
     }
 }

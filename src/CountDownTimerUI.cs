@@ -9,6 +9,8 @@ public class CountDownTimerUI : MonoBehaviour {
     /// </summary>
     void Awake()
     {
+        // The label is fetched first, so a component enabled later has it.
+        timeText = GetComponent<UILabel>();
         if (!enabled)
         {
             return;
@@ -25,7 +27,6 @@ public class CountDownTimerUI : MonoBehaviour {
             return;
         }
 
-        timeText = GetComponent<UILabel>();
         timeText.text = format;
     }
 

@@ -19,8 +19,8 @@ public class DecideScoreUI : MonoBehaviour {
 	/// </summary>
 	void OnEnable () {
 
-        hiScoreObj.SetActive(false);
-        normalScoreObj.SetActive(false);
+        if (hiScoreObj) hiScoreObj.SetActive(false);
+        if (normalScoreObj) normalScoreObj.SetActive(false);
 
         if (hiScoreObj) {
             if (LevelManager.Instance.results.isHiScore) {

@@ -46,7 +46,8 @@ public class ExtendedTimeWindow : MonoBehaviour {
 		// Shown with one decimal, so 2.5 reads "2.5".
 		timeLabel.text = string.Format("{0:0.0}", _time);
         TweenAlpha.Begin(gameObject, 0.2f, 1f, 0f);
-		// The window turns itself off 1.8 s later, long after the 0.2 s fade-in ends.
+		// The window turns itself off 1.8 s after the latest fade-in, long after its 0.2 s fade ends.
+		CancelInvoke(disable);
 		Invoke(disable, 1.8f);
 	}
 

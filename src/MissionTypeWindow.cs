@@ -22,8 +22,9 @@ public class MissionTypeWindow : MonoBehaviour {
 
     void OnEnable()
     {
-        // Shows the window for mainMissionType and hides the others. win is kept so a later entry
-        // using the same object does not switch it off.
+        win = null;
+        // Shows the window for mainMissionType and hides the others. win is kept, for this enable,
+        // so a later entry using the same object does not switch it off.
         for (int i = 0; i < windows.resultWindows.Length; i++ )
         {
             if(LevelManager.Instance.mainMissionType == windows.resultWindows[i].missionType)

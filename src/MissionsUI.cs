@@ -31,8 +31,8 @@ public class MissionsUI : MonoBehaviour {
         }
 
         UIGrid parenGrid = GetComponent<UIGrid>();
-        // GetComponentInParent checks this object first, so both may be the same grid.
-        UIGrid parentParentGrid = GetComponentInParent<UIGrid>();
+        // GetComponentInParent checks the object it is called on first, so the search starts at the parent.
+        UIGrid parentParentGrid = transform.parent.GetComponentInParent<UIGrid>();
         Transform target = transform;
 
         // Groups missions by type in sorted type order. Rows are still created in array order.

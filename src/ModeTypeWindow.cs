@@ -24,6 +24,7 @@ public class ModeTypeWindow : MonoBehaviour
 
     void OnEnable()
     {
+        win = null;
         // Works like MissionTypeWindow but matches currentGameMode against the exact type, so a
         // subclass of a listed mode does not match.
         for (int i = 0; i < windows.modeWindows.Length; i++)

@@ -66,13 +66,14 @@ public class ResultListUI : MonoBehaviour {
     {
         grid = GetComponentInChildren<UIGrid>();
         scrollView = GetComponentInChildren<UIScrollView>();
+        gridPos = grid.transform.localPosition;
     }
 
     private void Start()
     {
         started = true;
-        // gridPos stays zero until GridPos runs 0.2 s after Start. OnEnable restores it only once
-        // Start has run, so the first enable keeps the grid where it is.
+        // gridPos holds the grid's own position until GridPos saves it again 0.2 s after Start, so
+        // the first enable keeps the grid where it is.
         Invoke(gridPosFunc, 0.2f);
     }
 
@@ -147,6 +148,10 @@ public class ResultListUI : MonoBehaviour {
 
         if (roundWillStartCounter) {
             roundWillStartCounter.SetActive(false);
+        }
+
+        if (bonusPrizeTitle) {
+            bonusPrizeTitle.SetActive(false);
         }
 
 

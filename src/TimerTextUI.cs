@@ -6,8 +6,9 @@ public class TimerTextUI : MonoBehaviour {
 
     void Awake()
     {
-        // Skips setup when already disabled. Without tracking info it disables itself so Update
-        // never runs.
+        // The label is fetched first, so a component enabled later has it. The rest is skipped
+        // when already disabled. Without tracking info it disables itself so Update never runs.
+        timeText = GetComponent<UILabel>();
         if (!enabled)
         {
             return;
@@ -25,7 +26,6 @@ public class TimerTextUI : MonoBehaviour {
             return;
         }
 
-        timeText = GetComponent<UILabel>();
         // The time is set here so the label is correct before the first Update.
         timeText.text = Custom.Time2String(CachedComponents.Instance.playerTrackingInfo.timer);
     }

@@ -177,10 +177,10 @@ public class HudPanelsTests : SceneTest
         Label("Text", row.transform);
         Add<UISprite>(Go("Icon", row.transform));
         Add<MissionNode>(row, "normalSprite", "open", "completedSprite", "done");
-        GameObject g = Go("Missions");
+        GameObject panel = Go("Panel"), g = Go("Missions", Add<UIGrid>(panel).transform);
         Add<UIGrid>(g);
         Add<MissionsUI>(g, "missionRowPrefab", row);
-        g.SetActive(true);
+        panel.SetActive(true);
         return g;
     }
 

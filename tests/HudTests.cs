@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -147,12 +148,12 @@ public class HudTests : SceneTest
         Assert.Equal("3/3", laps.text);
     }
 
-    static UILabel[] Timers()
+    static UILabel[] Timers(bool enabled = true)
     {
         GameObject hud = Go("Hud");
         UILabel time = Label("Time", hud.transform), count = Label("Count", hud.transform);
-        Add<TimerTextUI>(time.gameObject);
-        Add<CountDownTimerUI>(count.gameObject);
+        Add<TimerTextUI>(time.gameObject).enabled = enabled;
+        Add<CountDownTimerUI>(count.gameObject).enabled = enabled;
         hud.SetActive(true);
         return new[] { time, count };
     }
@@ -162,7 +163,7 @@ public class HudTests : SceneTest
     {
         Level l = BuildLevel();
         l.player.countDownTimer = 12.5f;
-        UILabel[] t = Timers();
+        UILabel[] t = Timers(), off = Timers(false);
         PlayerLoop.Run(1f);
         Assert.Equal("00'00.000", t[0].text);
         Assert.Equal("12.5", t[1].text);
@@ -170,6 +171,11 @@ public class HudTests : SceneTest
         PlayerLoop.Run(1f);
         Assert.Equal("00'01.000", t[0].text);
         Assert.Equal("11.5", t[1].text);
+
+        // Switched off in the scene and on later, they show the same.
+        off[0].GetComponent<TimerTextUI>().enabled = off[1].GetComponent<CountDownTimerUI>().enabled = true;
+        PlayerLoop.Frame(0f);
+        Assert.Equal(t.Select(x => x.text), off.Select(x => x.text));
 
         l.player.countDownTimer = 0.2f;
         PlayerLoop.Run(0.5f);

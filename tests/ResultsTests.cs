@@ -99,6 +99,13 @@ public class ResultsTests : SceneTest
         PlayerLoop.Run(2.5f);
         Assert.True(s.cup.activeSelf && s.prize.activeSelf && !s.area.activeSelf);
         Assert.Equal("300 pts", s.total.text);
+
+        // The next round's results show no prize title.
+        s.go.SetActive(false);
+        l.level.isBonusStage = false;
+        s.go.SetActive(true);
+        PlayerLoop.Run(2.5f);
+        Assert.False(s.prize.activeSelf);
     }
 
     [Fact]
@@ -151,9 +158,16 @@ public class ResultsTests : SceneTest
     public void ANormalScoreCountsAtOnceAndOnlyForADistanceMission()
     {
         Level l = BuildLevel();
-        UILabel a = Scores(l, false, MissionType.Distance)[1], b = Scores(l, false, MissionType.TimeTrial)[1];
+        UILabel a = Scores(l, false, MissionType.Distance)[1];
+        // Without a hi-score object the normal score still shows.
+        GameObject go = Go("Decide");
+        UILabel c = Counted("Normal", go.transform);
+        Add<DecideScoreUI>(go, "normalScoreObj", c.gameObject);
+        go.SetActive(true);
+        UILabel b = Scores(l, false, MissionType.TimeTrial)[1];
         PlayerLoop.Run(1.1f);
         Assert.Equal("1,250 m", a.text);
+        Assert.Equal("1,250 m", c.text);
         Assert.Equal("", b.text);
     }
 
@@ -171,18 +185,18 @@ public class ResultsTests : SceneTest
     }
 
     [Fact]
-    public void TheBonusPrizeIsTheFirstWhoseLimitReachesTheScore()
+    public void TheBonusPrizeIsTheFirstWhoseLimitReachesTheScoreOrTheTopOne()
     {
         Level l = BuildLevel();
         UILabel x = Label("Prize");
         object[] p = Slots(Add<BonusPrizeName>(x.gameObject), "prizes");
         for (int i = 0; i < p.Length; i++) Serialized.Set(Serialized.Set(p[i], "title", "P" + i), "limit", 1000 * (i + 1));
-        foreach (int score in new[] { 2500, 2000 })
+        foreach ((int score, string title) in new[] { (2500, "P2"), (2000, "P1"), (6000, "P4") })
         {
             l.level.results.bonusScore = score;
             x.gameObject.SetActive(false);
             x.gameObject.SetActive(true);
-            Assert.Equal(score == 2500 ? "P2" : "P1", x.text);
+            Assert.Equal(title, x.text);
         }
     }
 
