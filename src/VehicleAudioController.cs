@@ -418,6 +418,7 @@ public class VehicleAudioController : MonoBehaviour
     private void OnDestroy()
     {
         StopFMOD();
+        engineSound.release();
     }
 
     private void OnDisable()
@@ -502,7 +503,8 @@ public class VehicleAudioController : MonoBehaviour
         }
 
         var layer = col.gameObject.layer;
-        if (layer.Equals(Layers.offroad) || layer.Equals(Layers.car))
+        // A contact scrapes for at most 3 s after scrapeStartTime.
+        if ((layer.Equals(Layers.offroad) || layer.Equals(Layers.car)) && scrapeStartTime + 3f >= Time.time)
         {
             collisionDetected = true;
             // Eases toward 1 at a rate of 2 per second. Once it passes 0.05, isScraping blocks
@@ -524,6 +526,7 @@ public class VehicleAudioController : MonoBehaviour
         {
             isScraping = false;
             collisionDetected = false;
+            scrapeVal = 0f;
             metalScrape.setValue(0f);
         }
     }
@@ -546,12 +549,14 @@ public class VehicleAudioController : MonoBehaviour
         {
             m_ActualLerpTime += Time.deltaTime;
             // Works out to elapsed / finishInSec: at 0.25 s of 0.5 s this gives 0.5. Lerp clamps,
-            // so after 0.5 s Gear holds at end.
+            // so after 0.5 s Gear is left at end and the ramp ends.
             var lerpPercentage = m_ActualLerpTime * 100f / finishInSec / 100f;
             
             float actualLerpValue = Mathf.Lerp(gearValue.start, gearValue.end, lerpPercentage);
             
             gear.setValue(actualLerpValue);
+            if (lerpPercentage >= 1f)
+                yield break;
             yield return null;
         }
     }

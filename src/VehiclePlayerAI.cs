@@ -53,10 +53,18 @@ public class VehiclePlayerAI : MonoBehaviour
         }
     }
 
+    float m_RandomPerlinValue = -1f;
     float m_RandomPerlin
     {
-        // Returns a fresh value between 0 and 100 on every read.
-        get { return Random.value * 100; }
+        // A value between 0 and 100, drawn on the first read and kept, so the wander is smooth.
+        get
+        {
+            if (m_RandomPerlinValue < 0f)
+            {
+                m_RandomPerlinValue = Random.value * 100;
+            }
+            return m_RandomPerlinValue;
+        }
     }
 
     #endregion
@@ -150,9 +158,9 @@ public class VehiclePlayerAI : MonoBehaviour
         
         Vector3 localTarget = myTransform.InverseTransformPoint(target_pos);
         float targetAngle = Mathf.Atan2(localTarget.x, localTarget.z) * Mathf.Rad2Deg;
-        // Only the side of the target is used, so the steering size is always m_SteerSensitivity.
-        // Mathf.Sign returns 1 for 0.
-        float finalSteer = Mathf.Sign(targetAngle);
+        // The steering grows with the target's angle up to m_SteerSensitivity (at 20° or more with
+        // the default 0.05); a target dead ahead gives none.
+        float finalSteer = Mathf.Clamp(targetAngle * m_SteerSensitivity, -1f, 1f);
 
         // Set the car controls
         handbrake = 0;

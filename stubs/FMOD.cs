@@ -29,7 +29,7 @@ namespace FMOD.Studio
     public class EventInstance
     {
         public readonly string path;
-        public bool playing, paused;
+        public bool playing, paused, released;
         public float volume = 1f;
         public ATTRIBUTES_3D attributes;
         public readonly Dictionary<EVENT_PROPERTY, float> properties = new Dictionary<EVENT_PROPERTY, float>();
@@ -48,6 +48,7 @@ namespace FMOD.Studio
 
         public RESULT start() { playing = true; return RESULT.OK; }
         public RESULT stop(STOP_MODE mode) { playing = false; return RESULT.OK; }
+        public RESULT release() { released = true; return RESULT.OK; }
         public RESULT getPaused(out bool paused) { paused = this.paused; return RESULT.OK; }
         public RESULT setPaused(bool paused) { this.paused = paused; return RESULT.OK; }
         public RESULT setVolume(float volume) { this.volume = volume; return RESULT.OK; }

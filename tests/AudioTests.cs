@@ -204,6 +204,9 @@ public class AudioTests : SceneTest
         Assert.True(Engine.paused);
         Delegates.OnVolumeChanged(0.3f);
         Assert.Equal(0.3f, Engine.volume);
+        Object.Destroy(car);
+        PlayerLoop.Frame(F);
+        Assert.True(Engine.released);
     }
 
     void Hit(string message, int layer, float speed)

@@ -81,7 +81,7 @@ public class VehicleTests : SceneTest
     [Fact]
     public void TheAIDrivesTowardItsTargetOnceTheRaceStarts()
     {
-        LevelManager level = Driver(VehiclePlayerAI.BrakeCondition.TargetDistance, new Vector3(10, 0, 200));
+        LevelManager level = Driver(VehiclePlayerAI.BrakeCondition.TargetDistance, new Vector3(200, 0, 200));
         level.ChangeLevelState(LevelState.Started);
         PlayerLoop.Run(0.1f);
         Assert.Equal(0.05f, car.steerInput);
@@ -91,7 +91,7 @@ public class VehicleTests : SceneTest
     [Fact]
     public void TheAIDrivesOnlyWhenReadyOrStartedAndBrakesByItsCondition()
     {
-        LevelManager level = Driver(VehiclePlayerAI.BrakeCondition.TargetDistance, new Vector3(-1, 0, 5));
+        LevelManager level = Driver(VehiclePlayerAI.BrakeCondition.TargetDistance, new Vector3(-5, 0, 5));
         VehiclePlayerAI ai = car.GetComponent<VehiclePlayerAI>();
         body.velocity = new Vector3(0, 0, 20);
         level.ChangeLevelState(LevelState.Timeout);
