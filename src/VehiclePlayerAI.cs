@@ -53,19 +53,8 @@ public class VehiclePlayerAI : MonoBehaviour
         }
     }
 
-    float m_RandomPerlinValue = -1f;
-    float m_RandomPerlin
-    {
-        // A value between 0 and 100, drawn on the first read and kept, so the wander is smooth.
-        get
-        {
-            if (m_RandomPerlinValue < 0f)
-            {
-                m_RandomPerlinValue = Random.value * 100;
-            }
-            return m_RandomPerlinValue;
-        }
-    }
+    // A value between 0 and 100, drawn once in Awake, so the wander is smooth.
+    float m_RandomPerlin;
 
     #endregion
 
@@ -78,6 +67,7 @@ public class VehiclePlayerAI : MonoBehaviour
         vehicleController = GetComponent<VehicleController>();
         waypointProgressTracker = GetComponent<WaypointProgressTracker>();
         m_Rigidbody = GetComponent<Rigidbody>();
+        m_RandomPerlin = Random.value * 100;
         Delegates.OnLevelStateChanged += OnLevelStateChanged;
     }
 
