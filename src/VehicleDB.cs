@@ -13,7 +13,7 @@ public class VehicleDB : ScriptableObject
 
 	private bool prepared = false;
 
-	public VehicleDB.VehicleList vehicles = new VehicleDB.VehicleList();
+	public VehicleList vehicles = new VehicleList();
 
 	public VehicleObj[] userVehicles
 	{
@@ -89,41 +89,39 @@ public class VehicleDB : ScriptableObject
 		{
 			if (this.m_aiVehicles[j].isOvertake && !this.overtakeAiVehicles.Contains(this.m_aiVehicles[j]))
 			{
-				List<VehicleAIObj> list = this.overtakeAiVehicles.ToList<VehicleAIObj>();
-				list.Add(this.m_aiVehicles[j]);
-				this.overtakeAiVehicles = list.ToArray();
+				List<VehicleAIObj> overtakeList = this.overtakeAiVehicles.ToList();
+				overtakeList.Add(this.m_aiVehicles[j]);
+				this.overtakeAiVehicles = overtakeList.ToArray();
 			}
 			if (!this.m_aiVehicles[j].isOvertake && !this.aiVehicles.Contains(this.m_aiVehicles[j]))
 			{
-				List<VehicleAIObj> list2 = this.aiVehicles.ToList<VehicleAIObj>();
-				list2.Add(this.m_aiVehicles[j]);
-				this.aiVehicles = list2.ToArray();
+				List<VehicleAIObj> aiList = this.aiVehicles.ToList();
+				aiList.Add(this.m_aiVehicles[j]);
+				this.aiVehicles = aiList.ToArray();
 			}
 		}
 	}
 
 	private void RemoveNullObjects()
 	{
-		List<VehicleObj> list = new List<VehicleObj>();
-		list = this.vehicles.userVehicles.ToList<VehicleObj>();
+		List<VehicleObj> userList = this.vehicles.userVehicles.ToList();
 		foreach (VehicleObj vehicleObj in this.vehicles.userVehicles)
 		{
 			if (!vehicleObj)
 			{
-				list.Remove(vehicleObj);
+				userList.Remove(vehicleObj);
 			}
 		}
-		this.vehicles.userVehicles = list.ToArray();
-		List<VehicleAIObj> list2 = new List<VehicleAIObj>();
-		list2 = this.vehicles.aiVehicles.ToList<VehicleAIObj>();
+		this.vehicles.userVehicles = userList.ToArray();
+		List<VehicleAIObj> aiList = this.vehicles.aiVehicles.ToList();
 		foreach (VehicleAIObj vehicleAIObj in this.vehicles.aiVehicles)
 		{
 			if (vehicleAIObj == null || vehicleAIObj.self == null || vehicleAIObj.self.prefab == null)
 			{
-				list2.Remove(vehicleAIObj);
+				aiList.Remove(vehicleAIObj);
 			}
 		}
-		this.vehicles.aiVehicles = list2.ToArray();
+		this.vehicles.aiVehicles = aiList.ToArray();
 	}
 
 	[Serializable]
