@@ -26,8 +26,7 @@ public class MissionNode : MonoBehaviour {
         // _ind must be a valid index into LevelManager's missions.
         mission = LevelManager.Instance.missions[_ind];
         playerMission = _playerMission;
-        string[] data = new string[2];
-        data = Strings.GetMissionDescription(mission.missionType, mission.visualTargetScore);
+        string[] data = Strings.GetMissionDescription(mission.missionType, mission.visualTargetScore);
         _label.text = Custom.GetLocalizeStr(data[0], data[1]);
         CheckCompleted();
         setted = true;
@@ -70,14 +69,12 @@ public class MissionNode : MonoBehaviour {
             float remainingScore = mission.visualTargetScore - playerMission.playerScore.Value;
             if (remainingScore > 0)
             {
-                string[] data = new string[2];
-                data = Strings.GetMissionDescription(mission.missionType, remainingScore);
+                string[] data = Strings.GetMissionDescription(mission.missionType, remainingScore);
                 _label.text = Custom.GetLocalizeStr(data[0], data[1]);
             }
             else
             {
-                string[] data = new string[2];
-                data = Strings.GetMissionDescription(mission.missionType, mission.visualTargetScore);
+                string[] data = Strings.GetMissionDescription(mission.missionType, mission.visualTargetScore);
                 _label.text = Custom.GetLocalizeStr(data[0], data[1]);
             }
         }

@@ -50,7 +50,7 @@ public class OvertakedWindow : MonoBehaviour {
 		Reset();
 		widget.alpha = 0f;
 		ptsLabel.text = string.Empty;
-		comboLabel.text = comboLabel.text = string.Format("{0}x", currentComboCount);
+		comboLabel.text = string.Format("{0}x", currentComboCount);
 	}
 
 	public void FadeIn(int comboCount, int pts)

@@ -19,7 +19,7 @@ public class SendChallengeButton : MonoBehaviour {
         // Cancels a pending re-enable so every click gets the full 1.5 s lockout.
         CancelInvoke("Open");
         button.isEnabled = false;
-        label.text = Custom.GetLocalizeStr("Please wait", string.Empty); ;
+        label.text = Custom.GetLocalizeStr("Please wait", string.Empty);
         GetComponentInParent<ChallengeFriendList>().SendChallenge();
         Invoke("Open", 1.5f);
     }
