@@ -35,7 +35,7 @@ public class AudioController : MonoBehaviour
         prizeOrgVol,fxOpenOrgVol,
         timeAlertOrgVol,timeUpCounterOrgVol,flipOrgVol,menuSoundtrackOrgVol,
         levelSoundtrackOrgVol,
-        coinOrgVol,crowdOrgVol, dubaOrgVal,driftEarnedOrgVol,unlockOrgVol,upgradeOrgVol,paintOrgVol,errorMsgOrgVol;
+        coinOrgVol,crowdOrgVol, dubaOrgVol,driftEarnedOrgVol,unlockOrgVol,upgradeOrgVol,paintOrgVol,errorMsgOrgVol;
 
     AudioSource[] sources;
     void Awake()
@@ -247,7 +247,7 @@ public void ResumeAll()
         levelSoundtrackOrgVol = levelSoundtrack.volume;
         coinOrgVol = coin.volume;
         crowdOrgVol = crowd.volume;
-        dubaOrgVal = duba.volume;
+        dubaOrgVol = duba.volume;
         driftEarnedOrgVol = driftEarned.volume;
         unlockOrgVol= unlock.volume;
         upgradeOrgVol = upgrade.volume;
@@ -1108,7 +1108,7 @@ public void ResumeAll()
                     duba.mute = false;
                     return;
                 }
-                duba.volume = dubaOrgVal * GameManager.Instance.options.volume;
+                duba.volume = dubaOrgVol * GameManager.Instance.options.volume;
             }
             if (play)
             {

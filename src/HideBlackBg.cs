@@ -17,7 +17,7 @@ public class HideBlackBg : MonoBehaviour {
         panel = GetComponent<UIPanel>();
     }
 
-    void OnReplaySatateChanged(ReplayState _state)
+    void OnReplayStateChanged(ReplayState _state)
     {
         // Only a change from finished playback back into playback shows the black background
         // again. Every other change fades it out.
@@ -34,14 +34,14 @@ public class HideBlackBg : MonoBehaviour {
 
     void OnEnable()
     {
-        Delegates.OnReplayStateChanged += OnReplaySatateChanged;
+        Delegates.OnReplayStateChanged += OnReplayStateChanged;
         // Each enable starts fully opaque and then fades out.
         Enable();
     }
 
     void OnDisable()
     {
-        Delegates.OnReplayStateChanged -= OnReplaySatateChanged;
+        Delegates.OnReplayStateChanged -= OnReplayStateChanged;
     }
 
     void Enable()

@@ -30,26 +30,26 @@ public class MissionsUI : MonoBehaviour {
             return;
         }
 
-        UIGrid parenGrid = GetComponent<UIGrid>();
+        UIGrid grid = GetComponent<UIGrid>();
         // GetComponentInParent checks the object it is called on first, so the search starts at the parent.
-        UIGrid parentParentGrid = transform.parent.GetComponentInParent<UIGrid>();
+        UIGrid parentGrid = transform.parent.GetComponentInParent<UIGrid>();
         Transform target = transform;
 
         // Groups missions by type in sorted type order. Rows are still created in array order.
-        SortedDictionary<MissionType, List<PlayerMission>> transformsByKey = 
+        SortedDictionary<MissionType, List<PlayerMission>> missionsByType = 
             new SortedDictionary<MissionType, List<PlayerMission>>();
 
         for (int i = 0; i < info.playerMissions.Length; i++) {
 
             GameObject row = Custom.CreateObject(missionRowPrefab, target);
 
-            if (transformsByKey.ContainsKey(info.playerMissions[i].missionType))
+            if (missionsByType.ContainsKey(info.playerMissions[i].missionType))
             {
-                transformsByKey[info.playerMissions[i].missionType].Add(info.playerMissions[i]);
+                missionsByType[info.playerMissions[i].missionType].Add(info.playerMissions[i]);
             }
             else
             {
-                transformsByKey.Add(info.playerMissions[i].missionType, 
+                missionsByType.Add(info.playerMissions[i].missionType, 
                     new List<PlayerMission>(){info.playerMissions[i]});
             }
 
@@ -58,8 +58,8 @@ public class MissionsUI : MonoBehaviour {
         }
 
         // The inner grid is laid out first so the outer grid sees the new rows.
-        parenGrid.Reposition();
-        parentParentGrid.Reposition();
+        grid.Reposition();
+        parentGrid.Reposition();
     }
     
 }

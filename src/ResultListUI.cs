@@ -301,9 +301,9 @@ public class ResultListUI : MonoBehaviour {
     /// </summary>
     private void ClearNodes() {
 
-        List<Transform> child = grid.GetChildList();
-        foreach (Transform time in child) {
-            grid.RemoveChild(time);   
+        List<Transform> children = grid.GetChildList();
+        foreach (Transform child in children) {
+            grid.RemoveChild(child);   
         }
 
 

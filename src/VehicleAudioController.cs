@@ -453,14 +453,14 @@ public class VehicleAudioController : MonoBehaviour
             scrapeStartTime = Time.time;
         }
 
-        StartCoroutine(CollisionEnterNum(col));
+        StartCoroutine(PlayCrash(col));
     }
 
     /// <summary>
     /// No crash sound while scraping, and at most one every 1.3 s. Metal layers need a squared
     /// relative speed of 25 (speed 5). Other layers need 1000 (about 31.6).
     /// </summary>
-    IEnumerator CollisionEnterNum(Collision col)
+    IEnumerator PlayCrash(Collision col)
     {
         if (isScraping)
             yield break;
