@@ -281,7 +281,7 @@ public class VehicleAudioController : MonoBehaviour
         {
             // Eases toward driftingEndVal. Each drift restarts from driftingStartVal because the
             // value is reset below whenever drifting stops.
-            driftingVal = Mathf.Lerp(driftingVal, driftingEndVal, delta * 1f);
+            driftingVal = Mathf.Lerp(driftingVal, driftingEndVal, delta);
             
             tireRolling.setValue(driftingVal);
         }
@@ -470,12 +470,12 @@ public class VehicleAudioController : MonoBehaviour
         var crashForce = col.relativeVelocity.sqrMagnitude;
         if (metalLayer)
         {
-            if (crashForce < (25f) || lastCrashTime + (1.3f) > Time.time)
+            if (crashForce < 25f || lastCrashTime + 1.3f > Time.time)
                 yield break;
         }
         else
         {
-            if (crashForce < 1000f || lastCrashTime + (1.3f) > Time.time)
+            if (crashForce < 1000f || lastCrashTime + 1.3f > Time.time)
                 yield break;
         }
 
