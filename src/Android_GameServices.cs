@@ -132,7 +132,8 @@ public class Android_GameServices : GSObject
 		}
 
 		// A profile saved for another account is replaced.
-		if (!ES2.Exists("Profile_GS") || Json.decode<ServiceUserProfile>(ES2.Load<string>("Profile_GS")).playerId != ((PlayGamesLocalUser)Social.localUser).id)
+		ServiceUserProfile saved = ES2.Exists("Profile_GS") ? Json.decode<ServiceUserProfile>(ES2.Load<string>("Profile_GS")) : null;
+		if (saved == null || saved.playerId != ((PlayGamesLocalUser)Social.localUser).id)
 		{
 			profile = new ServiceUserProfile();
 			profile.playerId = ((PlayGamesLocalUser)Social.localUser).id;
@@ -144,7 +145,7 @@ public class Android_GameServices : GSObject
 		}
 		else
 		{
-			profile = Json.decode<ServiceUserProfile>(ES2.Load<string>("Profile_GS"));
+			profile = saved;
 		}
 
 		if (shouldGetFriends)
